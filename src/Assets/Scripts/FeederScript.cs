@@ -1,0 +1,137 @@
+using UnityEngine;
+using System.Collections;
+using System.Collections.Generic;
+using System.IO;
+using System.Net;
+using System.Text;
+using SimpleJSON;
+
+public class FeederScript : MonoBehaviour {
+
+	public float score;
+	bool isFBConnected = false;
+	public string userID = string.Empty;
+
+	void Start()
+	{
+		if(FB.IsLoggedIn)
+			StartCoroutine(LoginToService());
+	}
+
+	public IEnumerator LoginToService()
+	{
+		JSONNode query = JSON.Parse("{\"UserName\":\"value\",\"UserSurname\":\"value\",\"FacebookID\":\"value\"}");
+		query["UserName"] = GameStateManager.Username;
+		query["UserSurname"] = GameStateManager.UserSurname;
+		query["FacebookID"] = FB.UserId;
+
+		HttpWebRequest httpWebRequest = (HttpWebRequest)WebRequest.Create(Paths.Login);
+
+		var encoding = new UTF8Encoding();
+		var postData = query.ToString();
+		var data = Encoding.UTF8.GetBytes(postData);
+
+		httpWebRequest.Method = "POST";
+		httpWebRequest.ContentType = "application/x-www-form-urlencoded";
+		httpWebRequest.ContentLength = data.Length;
+		httpWebRequest.ServicePoint.Expect100Continue = false;
+		using (var stream = httpWebRequest.GetRequestStream()) 
+		{
+			stream.Write(data, 0, data.Length);
+		}
+
+		var response = (HttpWebResponse)httpWebRequest.GetResponse();
+		
+		JSONNode answer = JSON.Parse((new StreamReader(response.GetResponseStream())).ReadToEnd());
+
+		if(answer == null)
+		{
+			Debug.Log("hüloo??");
+		}
+
+		userID = (string)answer["UserUID"];
+		Debug.Log(userID);
+		yield return answer;
+		isFBConnected = true;
+	}
+
+	public IEnumerator GetBestScoreFromService()
+	{
+		JSONNode query = JSON.Parse("{\"UserUID\":\"test\",\"LevelID\":\"value\",\"RaceTypeID\":\"value\"}");
+		query["UserUID"] = userID;
+		query["LevelID"] = "Brivalix";
+		query["RaceTypeID"].AsFloat = 80735420F;
+
+		HttpWebRequest httpWebRequest = (HttpWebRequest)WebRequest.Create(Paths.GetBestScore);
+		
+		var encoding = new UTF8Encoding();
+		var postData = query.ToString();
+		var data = Encoding.UTF8.GetBytes(postData);
+		
+		httpWebRequest.Method = "POST";
+		httpWebRequest.ContentType = "application/x-www-form-urlencoded";
+		httpWebRequest.ContentLength = data.Length;
+		httpWebRequest.ServicePoint.Expect100Continue = false;
+		using (var stream = httpWebRequest.GetRequestStream()) 
+		{
+			stream.Write(data, 0, data.Length);
+		}
+
+		var response = (HttpWebResponse)httpWebRequest.GetResponse();
+		
+		JSONNode answer = JSON.Parse((new StreamReader(response.GetResponseStream())).ReadToEnd());
+
+		if(answer == null)
+		{
+			Debug.Log("hüloo??");
+		}
+
+		score = answer["Score"].AsFloat;
+		yield return answer;
+	}
+	
+	public IEnumerator PostScore(int levelId, int raceID, float score)
+	{
+
+		JSONNode query = JSON.Parse("{\"UserUID\":\"value\",\"LevelID\":value,\"RaceTypeID\":value,\"Score\":value}");
+		query["UserUID"] = userID;
+		query["LevelID"].AsInt = levelId;
+		query["RaceTypeID"].AsInt = raceID; 
+		query["Score"].AsFloat = score;
+
+		HttpWebRequest httpWebRequest = (HttpWebRequest)WebRequest.Create(Paths.PostScore);
+		
+		var encoding = new UTF8Encoding();
+		var postData = query.ToString();
+		var data = Encoding.UTF8.GetBytes(postData);
+		
+		httpWebRequest.Method = "POST";
+		httpWebRequest.ContentType = "application/x-www-form-urlencoded";
+		httpWebRequest.ContentLength = data.Length;
+		httpWebRequest.ServicePoint.Expect100Continue = false;
+		using (var stream = httpWebRequest.GetRequestStream()) 
+		{
+			stream.Write(data, 0, data.Length);
+		}
+		
+		var response = (HttpWebResponse)httpWebRequest.GetResponse();
+		
+		JSONNode answer = JSON.Parse((new StreamReader(response.GetResponseStream())).ReadToEnd());
+
+		if(answer == null)
+		{
+			Debug.Log("hüloo??");
+		}
+		Debug.Log(answer);
+		yield return answer;
+	}
+
+	void Update()
+	{
+		if(!isFBConnected)
+		{
+			if(FB.IsLoggedIn)
+				StartCoroutine(LoginToService());
+		}
+	}
+}

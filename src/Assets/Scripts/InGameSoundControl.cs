@@ -1,0 +1,15 @@
+using UnityEngine;
+
+public class InGameSoundControl : MonoBehaviour 
+{
+	public GameObject sGmo;
+	
+	void Awake()
+	{
+		if (!SelectionDataHolder.IsSoundOn)
+		{
+			sGmo.SetActive (false);
+		}
+		
+	}
+}

@@ -1,0 +1,45 @@
+using UnityEngine;
+
+public class RacerPos : MonoBehaviour {
+	AutoCameraPerspective _autoCam;
+	Vector3 racerPos = new Vector3(0.04f, 3.5f, -12.18f);
+	Vector3 racerPos1 = new Vector3(-0.33f, 3.4f, -12.18f);
+	Vector3 _54 = new Vector3(-1.08f, 4.36f, -12.18f);
+	Vector3 _43 = new Vector3(-1.07f, 4.05f, -12.18f);
+	Vector3 _32 = new Vector3(-1.13f, 3.5f, -12.18f);
+	Vector3 _1610 = new Vector3(-1f, 3.3f, -12.18f);
+	Vector3 _169 = new Vector3(-1.14f, 2.8f, -12.18f);
+	
+	// Use this for initialization
+	void Start () {
+		_autoCam = GameObject.Find("Main Camera").GetComponent<AutoCameraPerspective>();
+		if(_autoCam.screenX / _autoCam.screenY >= 1.23f && _autoCam.screenX / _autoCam.screenY < 1.3f){
+			this.transform.position = new Vector3(_54.x, _54.y, _54.z);
+		}
+		else if(_autoCam.screenX / _autoCam.screenY >= 1.3f && _autoCam.screenX / _autoCam.screenY < 1.49f){
+			this.transform.position = new Vector3(_43.x, _43.y, _43.z);
+			this.transform.localScale = new Vector3(0.6f, 0.6f, 0.6f);
+		}
+		else if(_autoCam.screenX / _autoCam.screenY >= 1.49f && _autoCam.screenX / _autoCam.screenY < 1.58f){
+			this.transform.position = new Vector3(_32.x, _32.y, _32.z);
+		}
+		else if(_autoCam.screenX / _autoCam.screenY >= 1.58f && _autoCam.screenX / _autoCam.screenY < 1.75f){
+			this.transform.position = new Vector3(_1610.x, _1610.y, _1610.z);
+			this.transform.localScale = new Vector3(0.5f, 0.5f, 0.5f);
+		}
+		else if(_autoCam.screenX / _autoCam.screenY >= 1.75f)
+		{
+			this.transform.position = new Vector3(_169.x, _169.y, _169.z);
+			this.transform.localScale = new Vector3(0.5f, 0.5f, 0.5f);
+		}
+
+		if(_autoCam.screenX / _autoCam.screenY >= 1.7f && _autoCam.screenX / _autoCam.screenY < 1.71f){
+			this.transform.position = new Vector3(racerPos.x, racerPos.y, racerPos.z);
+			this.transform.localScale = new Vector3(0.6f, 0.6f, 0.6f);
+		}
+		if(_autoCam.screenX / _autoCam.screenY >= 1.65f && _autoCam.screenX / _autoCam.screenY < 1.68f){
+			this.transform.position = new Vector3(racerPos1.x, racerPos1.y, racerPos1.z);
+			this.transform.localScale = new Vector3(0.6f, 0.6f, 0.6f);
+		}
+	}
+}
