@@ -14,6 +14,7 @@ public class BoostManager : MonoBehaviour {
 			if(!isNewlyPowerUpSummoned)
 			{
 				isNewlyPowerUpSummoned = true;
+				SummonPowerUp();
 			}
 		}
 		else{

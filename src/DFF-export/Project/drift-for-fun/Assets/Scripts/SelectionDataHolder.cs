@@ -38,7 +38,9 @@ public static class SelectionDataHolder{
 		tutorial,
 		time_trial,
 		vs_AI,
-		survival
+		survival,
+		quick_race,
+		tournament
 	}
 	
 	public enum ControlType {
@@ -50,6 +52,10 @@ public static class SelectionDataHolder{
 	public enum ThrottleType {
 		auto,
 		manual
+	}
+	
+	public enum camSettings {
+		frontCam
 	}
 	
 	public enum SelectedCam {

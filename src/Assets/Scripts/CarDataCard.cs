@@ -1,0 +1,6 @@
+using UnityEngine;
+
+public class CarDataCard : MonoBehaviour {
+
+	public SelectionDataHolder.Car racerType;
+}

@@ -1,0 +1,7 @@
+using UnityEngine;
+
+public static class GameStateManager {
+
+	public static string Username = string.Empty;
+	public static string UserSurname = string.Empty;
+}

@@ -1,0 +1,7 @@
+using UnityEngine;
+
+public static class PlayerData {
+
+	public static double FastestLap;
+	public static int FinishPos;
+}

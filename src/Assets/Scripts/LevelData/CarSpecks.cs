@@ -1,0 +1,9 @@
+using System;
+using UnityEngine;
+
+[Serializable]
+public class CarSpecks
+{
+	public float speed;
+	public float handling;
+}

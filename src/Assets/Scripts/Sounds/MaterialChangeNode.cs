@@ -1,0 +1,9 @@
+using System;
+using UnityEngine;
+
+[Serializable]
+public class MaterialChangeNode
+{
+    public Material changeMat;
+    public Texture2D[] textureArray;
+}
