@@ -42,7 +42,7 @@ namespace SimpleJSON
 
 		public override string ToString()
 		{
-			if (fields != null) return "{" + string.Join(",", fields.Select(f => Quote(f.Key) + ":" + f.Value)) + "}";
+			if (fields != null) return "{" + string.Join(",", fields.Select(f => Quote(f.Key) + ":" + f.Value.ToString())) + "}";
 			return bare ? value : Quote(value);
 		}
 
