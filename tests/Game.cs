@@ -2,6 +2,7 @@ using System;
 using System.Collections.Generic;
 using System.IO;
 using System.Linq;
+using System.Reflection;
 using UnityEngine;
 using Xunit;
 
@@ -15,6 +16,7 @@ public abstract class Game : IDisposable
 
 	protected Game()
 	{
+		FreshProcess();
 		PlayerPrefs.FilePath = prefs;
 		Engine.Output = Log.Add;
 		if (FB.IsLoggedIn) FB.Logout();
@@ -24,9 +26,21 @@ public abstract class Game : IDisposable
 
 	public void Dispose() { File.Delete(prefs); }
 
+	// A new process starts with the game's static state as first initialised.
+	static void FreshProcess()
+	{
+		foreach (Type t in typeof(LevelManager).Assembly.GetTypes().Where(t => !t.IsGenericTypeDefinition))
+		{
+			foreach (FieldInfo f in t.GetFields(BindingFlags.Static | BindingFlags.Public | BindingFlags.NonPublic).Where(f => !f.IsLiteral && !f.IsInitOnly))
+				f.SetValue(null, f.FieldType.IsValueType ? Activator.CreateInstance(f.FieldType) : null);
+			if (t.TypeInitializer != null) t.TypeInitializer.Invoke(null, null);
+		}
+	}
+
 	/// <summary>Quits and starts the game again, keeping the saved progress.</summary>
 	protected void Restart()
 	{
+		FreshProcess();
 		PlayerPrefs.FilePath = prefs;
 		Host.Start();
 		Host.Frames(20);
@@ -42,6 +56,23 @@ public abstract class Game : IDisposable
 	}
 
 	protected static T Find<T>(string name) where T : Component { return GameObject.Find(name).GetComponent<T>(); }
+
+	/// <summary>Drives the player's car with the arrows towards its next checkpoint, for the given frames or until the race ends.</summary>
+	protected void Drive(int frames)
+	{
+		for (int i = 0; i < frames && !GameManager.isCompletedRace; i++)
+		{
+			Transform car = GeneralInitializer.activePlayer.transform;
+			Transform next = UnityEngine.Object.FindObjectOfType<WayPointManager>().NextWayPoint(car.gameObject);
+			Vector3 to = car.InverseTransformDirection(next.position - car.position);
+			float angle = Mathf.Atan2(to.x, to.z) * Mathf.Rad2Deg;
+			if (angle > 5) Run("hold 1230 230");
+			else if (angle < -5) Run("hold 100 230");
+			else Run("release");
+			Host.Frames(1);
+		}
+		Run("release");
+	}
 
 	protected void NoExceptions() { Assert.DoesNotContain(Log, l => l.Contains("Exception")); }
 }

@@ -28,6 +28,7 @@ namespace UnityEngine
 		public bool on;
 
 		public bool Pressable { get { return kind == "button" || kind == "toggle"; } }
+		internal bool Same(GUIControl c) { return c.kind == kind && c.text == text && c.style == style; }
 
 		public override string ToString()
 		{
@@ -45,7 +46,8 @@ namespace UnityEngine
 		public static int depth;
 		public static Color color = Color.white;
 		static List<GUIControl> pass = new List<GUIControl>();
-		static int pressed = -1;
+		static GUIControl pressed;
+		static int pressedOccurrence;
 
 		/// <summary>What the last OnGUI pass drew, in order.</summary>
 		public static List<GUIControl> LastPass { get; private set; } = new List<GUIControl>();
@@ -54,22 +56,24 @@ namespace UnityEngine
 		public static bool Press(int index)
 		{
 			if (index < 0 || index >= LastPass.Count || !LastPass[index].Pressable) return false;
-			pressed = index;
+			pressed = LastPass[index];
+			pressedOccurrence = LastPass.Take(index).Count(pressed.Same);
 			return true;
 		}
 
 		public static int Find(string text) { return LastPass.FindIndex(c => c.Pressable && c.text == text); }
 
-		internal static void Reset() { pass = new List<GUIControl>(); LastPass = new List<GUIControl>(); pressed = -1; color = Color.white; }
+		internal static void Reset() { pass = new List<GUIControl>(); LastPass = new List<GUIControl>(); pressed = null; color = Color.white; }
 		internal static void BeginPass() { pass = new List<GUIControl>(); }
-		internal static void EndPass() { LastPass = pass; pressed = -1; }
+		internal static void EndPass() { LastPass = pass; pressed = null; }
 
 		internal static bool Add(string kind, string text, GUIStyle style, Rect? rect, bool on = false)
 		{
 			GUIControl c = new GUIControl { kind = kind, text = text, style = style == null ? null : style.name, rect = rect, on = on };
 			if (color.a < 1 || color.r < 1 || color.g < 1 || color.b < 1) c.text += " " + color;
 			pass.Add(c);
-			return pressed == pass.Count - 1;
+			// The pressed control is the same one in this pass: same kind, text and style, as often before it.
+			return pressed != null && pressed.Same(c) && pass.Count(pressed.Same) == pressedOccurrence + 1;
 		}
 
 		internal static string Name(Texture t) { return t == null ? "(none)" : t.name; }
@@ -79,7 +83,11 @@ namespace UnityEngine
 		public static bool Button(Rect position, string text) { return Add("button", text, null, position); }
 		public static bool Button(Rect position, string text, GUIStyle style) { return Add("button", text, style, position); }
 		public static bool Button(Rect position, Texture image, GUIStyle style) { return Add("button", Name(image), style, position); }
-		public static bool Toggle(Rect position, bool value, string text) { return Add("toggle", text, null, position, value) ? !value : value; }
+		public static bool Toggle(Rect position, bool value, string text)
+		{
+			if (Add("toggle", text, null, position, value)) pass[pass.Count - 1].on = value = !value;
+			return value;
+		}
 		public static void DrawTexture(Rect position, Texture image) { Add("texture", Name(image), null, position); }
 	}
 

@@ -28,7 +28,6 @@ public class FadeInOutScript : MonoBehaviour {
 		if (currentColor.a <= 0)
 			return;
 
-		GUI.depth = -1000;
 		GUI.color = currentColor;
 		GUI.DrawTexture(new Rect(0, 0, Screen.width, Screen.height), fadeTexture);
 		GUI.color = Color.white;

@@ -50,7 +50,7 @@ public class RankingScript : MonoBehaviour {
             enemyCars = GameObject.FindGameObjectsWithTag("Enemy");
             PopulateDataList();
         }
-        else if(SelectionDataHolder.mode == SelectionDataHolder.SelectedMode.quick_race || SelectionDataHolder.mode == SelectionDataHolder.SelectedMode.time_trial)
+        else if(SelectionDataHolder.mode == SelectionDataHolder.SelectedMode.quick_race || SelectionDataHolder.mode == SelectionDataHolder.SelectedMode.time_trial || SelectionDataHolder.mode == SelectionDataHolder.SelectedMode.tutorial)
         {
             GetOnlyPlayer();
         }
