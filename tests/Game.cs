@@ -27,14 +27,21 @@ public abstract class Game : IDisposable
 	public void Dispose() { File.Delete(prefs); }
 
 	// A new process starts with the game's static state as first initialised.
+	static Dictionary<FieldInfo, object> firstStatics;
+
 	static void FreshProcess()
 	{
-		foreach (Type t in typeof(LevelManager).Assembly.GetTypes().Where(t => !t.IsGenericTypeDefinition))
+		if (firstStatics == null)
 		{
-			foreach (FieldInfo f in t.GetFields(BindingFlags.Static | BindingFlags.Public | BindingFlags.NonPublic).Where(f => !f.IsLiteral && !f.IsInitOnly))
-				f.SetValue(null, f.FieldType.IsValueType ? Activator.CreateInstance(f.FieldType) : null);
-			if (t.TypeInitializer != null) t.TypeInitializer.Invoke(null, null);
+			firstStatics = new Dictionary<FieldInfo, object>();
+			foreach (Type t in typeof(LevelManager).Assembly.GetTypes().Where(t => !t.IsGenericTypeDefinition))
+			{
+				System.Runtime.CompilerServices.RuntimeHelpers.RunClassConstructor(t.TypeHandle);
+				foreach (FieldInfo f in t.GetFields(BindingFlags.Static | BindingFlags.Public | BindingFlags.NonPublic).Where(f => !f.IsLiteral && !f.IsInitOnly))
+					firstStatics[f] = f.GetValue(null);
+			}
 		}
+		foreach (KeyValuePair<FieldInfo, object> f in firstStatics) f.Key.SetValue(null, f.Value);
 	}
 
 	/// <summary>Quits and starts the game again, keeping the saved progress.</summary>
