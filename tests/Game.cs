@@ -62,6 +62,19 @@ public abstract class Game : IDisposable
 		return string.Join("\n", Log);
 	}
 
+	/// <summary>Chooses a mode with the menu's buttons, then plays the level with that number from level selection.</summary>
+	protected void StartLevel(string modeButton, int level)
+	{
+		if (modeButton != null) Run("press " + modeButton);
+		Run("click StartButton");
+		Host.Frames(25);
+		int page = level / 3;
+		for (int i = 0; i < page; i++) Run("press NEXT");
+		Host.Frames(1);
+		Run("press #" + GUI.LastPass.IndexOf(GUI.LastPass.FindAll(c => c.kind == "button")[level % 3]));
+		Host.Frames(60);
+	}
+
 	protected static T Find<T>(string name) where T : Component { return GameObject.Find(name).GetComponent<T>(); }
 
 	/// <summary>Drives the player's car with the arrows towards its next checkpoint, for the given frames or until the race ends.</summary>
@@ -73,9 +86,7 @@ public abstract class Game : IDisposable
 			Transform next = UnityEngine.Object.FindObjectOfType<WayPointManager>().NextWayPoint(car.gameObject);
 			Vector3 to = car.InverseTransformDirection(next.position - car.position);
 			float angle = Mathf.Atan2(to.x, to.z) * Mathf.Rad2Deg;
-			if (angle > 5) Run("hold 1230 230");
-			else if (angle < -5) Run("hold 100 230");
-			else Run("release");
+			Run(angle > 5 ? "hold 1230 230" : angle < -5 ? "hold 100 230" : "release");
 			Host.Frames(1);
 		}
 		Run("release");

@@ -3,15 +3,6 @@ using Xunit;
 
 public class RaceTests : Game
 {
-	void StartLevel(string modeButtons, int level)
-	{
-		foreach (string b in modeButtons.Split(' ')) Run("press " + b);
-		Run("click StartButton");
-		Host.Frames(30);
-		Run("press #" + (level + 1));
-		Host.Frames(80);
-	}
-
 	[Fact]
 	public void ATimeTrialRaceDrivenToTheEndUnlocksTheNextLevel()
 	{
