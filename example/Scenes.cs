@@ -25,7 +25,7 @@ public static class Scenes
 	static GameObject Obj(string name, GameObject parent = null, string tag = "Untagged")
 	{
 		GameObject go = new GameObject(name) { tag = tag };
-		if (parent != null) go.transform.parent = parent.transform;
+		if (parent != null) { go.transform.parent = parent.transform; go.transform.localPosition = Vector3.zero; }
 		return go;
 	}
 

@@ -24,7 +24,7 @@ public abstract class Game : IDisposable
 		Host.Frames(20);
 	}
 
-	public void Dispose() { File.Delete(prefs); }
+	public virtual void Dispose() { File.Delete(prefs); }
 
 	// A new process starts with the game's static state as first initialised.
 	static Dictionary<FieldInfo, object> firstStatics;
