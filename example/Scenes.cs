@@ -7,7 +7,7 @@ using UnityEngine;
 public static class Scenes
 {
 	public static readonly string[] TrackScenes = { "LanromexArena", "Sultanahmet", "Kadikoy", "Harbor" };
-	public const float TrackRadius = 40f;
+	public const float TrackRadius = 34f;
 
 	public static void Register()
 	{

@@ -77,18 +77,11 @@ public abstract class Game : IDisposable
 
 	protected static T Find<T>(string name) where T : Component { return GameObject.Find(name).GetComponent<T>(); }
 
-	/// <summary>Drives the player's car with the arrows towards its next checkpoint, for the given frames or until the race ends.</summary>
+	/// <summary>Holds the arrow of the track's direction, as a player would, for the given frames or until the race ends.</summary>
 	protected void Drive(int frames)
 	{
-		for (int i = 0; i < frames && !GameManager.isCompletedRace; i++)
-		{
-			Transform car = GeneralInitializer.activePlayer.transform;
-			Transform next = UnityEngine.Object.FindObjectOfType<WayPointManager>().NextWayPoint(car.gameObject);
-			Vector3 to = car.InverseTransformDirection(next.position - car.position);
-			float angle = Mathf.Atan2(to.x, to.z) * Mathf.Rad2Deg;
-			Run(angle > 5 ? "hold 1230 230" : angle < -5 ? "hold 100 230" : "release");
-			Host.Frames(1);
-		}
+		Run(LevelData.Rotation == Rotation.cw ? "hold 1230 230" : "hold 100 230");
+		for (int i = 0; i < frames && !GameManager.isCompletedRace; i++) Host.Frames(1);
 		Run("release");
 	}
 

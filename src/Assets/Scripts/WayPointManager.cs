@@ -4,7 +4,7 @@ using System.Collections.Generic;
 // The checkpoints of one driving direction: the children of this object, in order, the first being the finish line.
 public class WayPointManager : MonoBehaviour {
 
-	public float reachRadius = 10f;
+	public float reachRadius = 12f;
 	private RankingScript rScript;
 	private SE_RankingManager seScript;
 	private Dictionary<GameObject, int> nextWayPoint = new Dictionary<GameObject, int>();
