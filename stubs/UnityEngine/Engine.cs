@@ -27,8 +27,6 @@ namespace UnityEngine
 
 		public static void RegisterScene(int index, string name, Action build) { scenes[index] = Tuple.Create(name, build); }
 
-		public static int SceneIndex(string name) { return scenes.First(s => s.Value.Item1 == name).Key; }
-
 		/// <summary>Every live object, for the host to look up by name.</summary>
 		public static IEnumerable<GameObject> Objects { get { return objects.ToArray(); } }
 
@@ -300,11 +298,10 @@ namespace UnityEngine
 	public static class Time
 	{
 		public static float deltaTime, time, timeScale = 1;
-		public static int frameCount;
 		public static float fixedDeltaTime { get { return 0.02f; } }
 		public static float smoothDeltaTime { get { return deltaTime; } }
-		internal static void Advance() { frameCount++; deltaTime = 0.02f * timeScale; time += deltaTime; }
-		internal static void Reset() { deltaTime = time = 0; timeScale = 1; frameCount = 0; }
+		internal static void Advance() { deltaTime = 0.02f * timeScale; time += deltaTime; }
+		internal static void Reset() { deltaTime = time = 0; timeScale = 1; }
 	}
 
 	public enum RuntimePlatform { LinuxPlayer, IPhonePlayer, Android }

@@ -10,7 +10,6 @@ namespace UnityEngine
 	{
 		public string name = "";
 		public int fontSize;
-		public GUIStyle() { }
 		public GUIStyle(string name) { this.name = name; }
 	}
 
@@ -34,7 +33,8 @@ namespace UnityEngine
 		{
 			string s = kind + (kind == "toggle" ? (on ? " [x]" : " [ ]") : "") + (text == null ? "" : " \"" + text + "\"");
 			if (!string.IsNullOrEmpty(style)) s += " <" + style + ">";
-			if (rect.HasValue && !float.IsInfinity(rect.Value.width + rect.Value.height + rect.Value.x + rect.Value.y) && !float.IsNaN(rect.Value.x + rect.Value.y + rect.Value.width + rect.Value.height))
+			// Rects built from inspector values left at zero are not finite; they are left out.
+			if (rect.HasValue && float.IsFinite(rect.Value.x + rect.Value.y + rect.Value.width + rect.Value.height))
 				s += " " + rect.Value;
 			return s;
 		}

@@ -19,12 +19,6 @@ namespace UnityEngine
 			return go == null ? original : Engine.Clone(go);
 		}
 
-		public static void Destroy(Object obj)
-		{
-			GameObject go = obj as GameObject;
-			if (go != null) Engine.Destroy(go);
-		}
-
 		public static void DontDestroyOnLoad(Object target)
 		{
 			GameObject go = target as GameObject ?? (target as Component)?.gameObject;
