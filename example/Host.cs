@@ -91,6 +91,9 @@ public static class Host
 	public static void Main()
 	{
 		Start();
+		// The first frame shows the loader's screen.
+		Engine.Frame();
+		Screen();
 		string line;
 		while ((line = Console.ReadLine()) != null && Run(line)) { }
 	}
