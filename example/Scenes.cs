@@ -7,7 +7,8 @@ using UnityEngine;
 public static class Scenes
 {
 	public static readonly string[] TrackScenes = { "LanromexArena", "Sultanahmet", "Kadikoy", "Harbor" };
-	public const float TrackRadius = 34f;
+	// A track is laid out for the level's car: as wide as the circle it drives at mod 0 with an arrow held (Falcon, Siesta).
+	public static readonly float[] TrackRadius = { 38f, 52f };
 
 	public static void Register()
 	{
@@ -147,14 +148,15 @@ public static class Scenes
 	// ---------- scenes 3 and on: the tracks ----------
 	public static Vector3 WayPoint(Rotation rotation, int index, int count)
 	{
-		float a = index * 2 * Mathf.PI / count, side = rotation == Rotation.cw ? 1 : -1;
-		return new Vector3(side * TrackRadius * (1 - Mathf.Cos(a)), 0, TrackRadius * (float)Math.Sin(a));
+		float radius = TrackRadius[(int)LevelData.LDCar], a = index * 2 * Mathf.PI / count, side = rotation == Rotation.cw ? 1 : -1;
+		return new Vector3(side * radius * (1 - Mathf.Cos(a)), 0, radius * (float)Math.Sin(a));
 	}
 
 	static GameObject WayPoints(string name, Rotation rotation)
 	{
 		GameObject root = Obj(name);
-		root.AddComponent<WayPointManager>();
+		// The checkpoints are as wide as the road between them.
+		root.AddComponent<WayPointManager>().reachRadius = 0.4f * TrackRadius[(int)LevelData.LDCar];
 		for (int i = 0; i < 8; i++) Obj("WayPoint" + i, root).transform.position = WayPoint(rotation, i, 8);
 		return root;
 	}
@@ -163,7 +165,7 @@ public static class Scenes
 	{
 		GameObject car = Obj(name, null, tag);
 		car.transform.position = position;
-		Add<Rigidbody>(car, b => { b.drag = 1; b.angularDrag = 6; b.constraints = RigidbodyConstraints.FreezePositionY | RigidbodyConstraints.FreezeRotationX | RigidbodyConstraints.FreezeRotationZ; });
+		Add<Rigidbody>(car, b => { b.mass = 25; b.drag = 1; b.angularDrag = 6; b.constraints = RigidbodyConstraints.FreezePositionY | RigidbodyConstraints.FreezeRotationX | RigidbodyConstraints.FreezeRotationZ; });
 		Add<CarMain>(car, m =>
 		{
 			m.AICar = ai;
@@ -214,12 +216,13 @@ public static class Scenes
 		GeneralInitializer init = Obj("GeneralInitializer").AddComponent<GeneralInitializer>();
 		init.playerCars = new[]
 		{
-			RaceCar("Falcon", "Player", SelectionDataHolder.Car.sahin, new Vector3(0, 0, -10), false),
-			RaceCar("Siesta", "Player", SelectionDataHolder.Car.fiesta, new Vector3(0, 0, -10), false)
+			RaceCar("Falcon", "Player", SelectionDataHolder.Car.sahin, new Vector3(0, 0, -6), false),
+			RaceCar("Siesta", "Player", SelectionDataHolder.Car.fiesta, new Vector3(0, 0, -6), false)
 		};
+		// The grid is within reach of the finish line, so every car is ranked from way point 1 alike.
 		if (SelectionDataHolder.mode == SelectionDataHolder.SelectedMode.vs_AI)
 			for (int i = 1; i <= 3; i++)
-				RaceCar("AICar" + i, "Enemy", (SelectionDataHolder.Car)(i % 2), new Vector3(i == 2 ? 0 : 4 * (i - 2), 0, i == 2 ? -18 : -14), true);
+				RaceCar("AICar" + i, "Enemy", (SelectionDataHolder.Car)(i % 2), new Vector3(i == 2 ? 0 : 4 * (i - 2), 0, i == 2 ? -12 : -10), true);
 		Obj("TargetDummy(Clone)");
 
 		GameManager gameManager = Obj("GameManager").AddComponent<GameManager>();

@@ -68,7 +68,7 @@ public abstract class Game : IDisposable
 		if (modeButton != null) Run("press " + modeButton);
 		Run("click StartButton");
 		Host.Frames(25);
-		int page = level / 3;
+		int page = level / 3 - Find<LevelSelectionMenu>("LevelSelection").pageNo;
 		for (int i = 0; i < page; i++) Run("press NEXT");
 		Host.Frames(1);
 		Run("press #" + GUI.LastPass.IndexOf(GUI.LastPass.FindAll(c => c.kind == "button")[level % 3]));

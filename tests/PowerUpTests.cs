@@ -34,7 +34,7 @@ public class PowerUpTests : Game
 		Assert.False(node.activeSelf);
 		float speed = Player.rigidbody.velocity.magnitude;
 		Run("press NOS x1");
-		Assert.True(Player.rigidbody.velocity.magnitude > speed + 100);
+		Assert.InRange(Player.rigidbody.velocity.magnitude, speed + 4, speed + 10);
 		Assert.Equal(0, Player.GetComponent<BoostControl>().nosCount);
 		Host.Frames(1);
 		Assert.DoesNotContain("NOS", Screen());

@@ -62,6 +62,47 @@ public class RaceTests : Game
 		NoExceptions();
 	}
 
+	[Fact]
+	public void LevelFoursSiestaGoesRoundWithTheArrowHeldAndANosBoostAndWins()
+	{
+		PlayerPrefs.SetInt("TTLevel", 3);
+		Restart();
+		StartLevel(">", 3);
+		Assert.Equal(SelectionDataHolder.Car.fiesta, LevelData.LDCar);
+		Host.Frames(400);
+		Drive(1500);
+		BoostControl nos = GeneralInitializer.activePlayer.GetComponent<BoostControl>();
+		nos.nosCount = 1;
+		Host.Frames(1);
+		Run("press NOS x1");
+		Assert.Equal(0, nos.nosCount);
+		Drive(6000);
+		Assert.True(GameManager.isCompletedRace);
+		Assert.Equal(5, Ranking.carInfo[0].lap);
+		Host.Frames(1);
+		Assert.Contains("SIESTA\nMK-I", Screen());
+		Assert.True(Levels.LevelDataTimeTrial[4].isLevelPlayable);
+		NoExceptions();
+	}
+
+	[Fact]
+	public void TheAICarsStartBehindTheLeadingPlayerAndFinishTheirLapsByThemselves()
+	{
+		Run("press >");
+		StartLevel(">", 0);
+		while (!GameManager.isGameOn) Host.Frames(1);
+		for (int i = 0; i < 50; i++)
+		{
+			Host.Frames(1);
+			Assert.Equal(1, Ranking.ActualFinishPos());
+		}
+		for (int i = 0; i < 6000 && Ranking.carInfo.Skip(1).Any(r => r.lap <= Ranking.NumberOfLaps); i++) Host.Frames(1);
+		Assert.All(Ranking.carInfo.Skip(1), r => Assert.False(r.car.GetComponent<AICarController>().enabled));
+		Assert.Equal(0, Ranking.carInfo[0].lap);
+		Assert.True(GameManager.isGameOn);
+		NoExceptions();
+	}
+
 	void Finish(float time)
 	{
 		LevelData.RequiredTimeToUnlockNexRace = Levels.TempPlayList[LevelManager.CurrentLevelofGame].requiredTimeToUnlockNexRace;

@@ -19,8 +19,10 @@ public class AICarController : MonoBehaviour {
 	void FixedUpdate ()
 	{
 		Vector3 target = transform.InverseTransformDirection(wpMan.NextWayPoint(gameObject).position - transform.position);
-		carMain.aiSteer = Mathf.Clamp(Mathf.Atan2(target.x, target.z) * Mathf.Rad2Deg / steerAngle, -1, 1);
-		carMain.aiThrottle = 1;
+		float angle = Mathf.Atan2(target.x, target.z) * Mathf.Rad2Deg;
+		carMain.aiSteer = Mathf.Clamp(angle / steerAngle, -1, 1);
+		// Full throttle while the way point is within the steering angle, none at twice it, so the car turns in to it rather than circling it.
+		carMain.aiThrottle = Mathf.Clamp01(2 - Mathf.Abs(angle) / steerAngle);
 	}
 
 	public void GameOverAI ()
