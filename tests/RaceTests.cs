@@ -189,6 +189,10 @@ public class RaceTests : Game
 		Assert.Contains("TUTORIAL\nCOMPLETED", Screen());
 		Run("press MENU");
 		Assert.Equal(1, Application.loadedLevel);
+		Host.Frames(2);
+		Assert.Null(GameObject.Find("GarageFalcon"));
+		Transform siesta = GameObject.Find("GarageSiesta").transform;
+		Assert.Equal(new[] { false, false, false, true }, Enumerable.Range(0, 4).Select(i => siesta.GetChild(i).gameObject.activeSelf));
 		NoExceptions();
 	}
 }

@@ -5,8 +5,10 @@ public class ChangeGarageCars : MonoBehaviour {
 
 	public GameObject[] garageCars;
 
-	void Start ()
+	IEnumerator Start ()
 	{
+		// MenuScreen.Start sets the car and mod of the mode shown first.
+		yield return null;
 		StartCoroutine(ActivateGarageCars());
 	}
 
