@@ -106,23 +106,38 @@ public class TrackTests : Game
 	[Fact]
 	public void TheTrackFollowsTheLevelsTimeOfDayDirectionWeatherAndCarMod()
 	{
-		SelectionDataHolder.mode = SelectionDataHolder.SelectedMode.time_trial;
 		SelectionDataHolder.qualityControl = SelectionDataHolder.FXQuality.half;
-		LevelData.RaceTime = TimeOfDay.night;
-		LevelData.Rotation = Rotation.ccw;
-		LevelData.Weather = WeatherType.snow;
-		LevelData.CarMode = 2;
-		Run("load 4");
-		Host.Frames(2);
+		LevelManager levels = Find<LevelManager>("LevelManager");
+		LevelManager.CurrentLevelofGame = 2;
+		levels.StartCoroutine(levels.LoadNextLevel());
+		Host.Frames(10);
+		Assert.Equal("Kadikoy", Application.loadedLevelName);
+		Assert.Equal(0.4f, Find<Light>("LightRealTime").intensity);
+		Assert.Null(GameObject.Find("NightObjects"));
+		Assert.NotNull(GameObject.Find("WayPointsCW"));
+		Assert.Equal(1250, Find<ParticleSystem>("Snow").emissionRate);
+		Assert.Null(GameObject.Find("Rain"));
+		Assert.Equal("road_snow", Find<TrackVariationsManager>("TrackVariations").rootList[0].changeMat.mainTexture.name);
+		Assert.Equal(new[] { "Mod2", "Wheel4", "Wheel5" }, ActiveParts());
+
+		LevelManager.CurrentLevelofGame = 4;
+		levels.StartCoroutine(levels.LoadNextLevel());
+		Host.Frames(10);
 		Assert.Equal(0.1f, Find<Light>("LightRealTime").intensity);
 		Assert.NotNull(GameObject.Find("NightObjects"));
 		Assert.Null(GameObject.Find("WayPointsCW"));
 		Assert.NotNull(GameObject.Find("WayPointsCCW"));
-		Assert.Equal(1250, Find<ParticleSystem>("Snow").emissionRate);
-		Assert.Equal("road_snow", Find<TrackVariationsManager>("TrackVariations").rootList[0].changeMat.mainTexture.name);
-		Transform car = Player.transform;
-		Assert.Equal(new[] { "Mod2", "StopLights", "Wheel4" }, Enumerable.Range(0, car.childCount).Select(i => car.GetChild(i).gameObject)
-			.Where(g => g.activeSelf && (g.name.StartsWith("Mod") || g.name.StartsWith("Wheel") || g.name == "StopLights")).Select(g => g.name).OrderBy(n => n).Take(3).ToArray());
+		Assert.Equal(1250, Find<ParticleSystem>("Rain").emissionRate);
+		Assert.Null(GameObject.Find("Snow"));
+		Assert.Equal("road", Find<TrackVariationsManager>("TrackVariations").rootList[0].changeMat.mainTexture.name);
+		Assert.Equal(new[] { "Mod1", "StopLights", "Wheel0" }, ActiveParts());
 		NoExceptions();
+	}
+
+	string[] ActiveParts()
+	{
+		Transform car = Player.transform;
+		return Enumerable.Range(0, car.childCount).Select(i => car.GetChild(i).gameObject)
+			.Where(g => g.activeSelf && (g.name.StartsWith("Mod") || g.name.StartsWith("Wheel") || g.name == "StopLights")).Select(g => g.name).OrderBy(n => n).Take(3).ToArray();
 	}
 }

@@ -14,6 +14,7 @@ public class LevelDataNode
 	public SelectionDataHolder.Car selectedCar;
 	public int modNo;
 	public TimeOfDay raceTime;
+	public WeatherType weather;
 	public int numberOfLaps;
 	public Rotation rotation;
 }
