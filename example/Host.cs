@@ -96,5 +96,7 @@ public static class Host
 		Screen();
 		string line;
 		while ((line = Console.ReadLine()) != null && Run(line)) { }
+		// Frames go on for half a second as the game quits, as in a running player, so service calls in flight finish.
+		for (int i = 0; i < 25; i++) { Engine.Frame(); System.Threading.Thread.Sleep(20); }
 	}
 }

@@ -1,4 +1,5 @@
 using UnityEngine;
+using System;
 using System.Collections;
 using System.Collections.Generic;
 using System.IO;
@@ -10,6 +11,7 @@ public class FeederScript : MonoBehaviour {
 
 	public float score;
 	bool isFBConnected = false;
+	bool isLoggingIn = false;
 	public string userID = string.Empty;
 
 	void Start()
@@ -35,24 +37,40 @@ public class FeederScript : MonoBehaviour {
 		httpWebRequest.ContentType = "application/x-www-form-urlencoded";
 		httpWebRequest.ContentLength = data.Length;
 		httpWebRequest.ServicePoint.Expect100Continue = false;
-		using (var stream = httpWebRequest.GetRequestStream()) 
+		isLoggingIn = true;
+		try
 		{
-			stream.Write(data, 0, data.Length);
+			IAsyncResult sending = httpWebRequest.BeginGetRequestStream(null, null);
+			while (!sending.IsCompleted)
+				yield return null;
+			using (var stream = httpWebRequest.EndGetRequestStream(sending)) 
+			{
+				stream.Write(data, 0, data.Length);
+			}
+
+			IAsyncResult receiving = httpWebRequest.BeginGetResponse(null, null);
+			while (!receiving.IsCompleted)
+				yield return null;
+			JSONNode answer;
+			using (var response = (HttpWebResponse)httpWebRequest.EndGetResponse(receiving))
+			using (var reader = new StreamReader(response.GetResponseStream()))
+				answer = JSON.Parse(reader.ReadToEnd());
+
+			if(answer == null)
+			{
+				Debug.Log("hüloo??");
+				yield break;
+			}
+
+			userID = (string)answer["UserUID"];
+			Debug.Log(userID);
+			yield return answer;
+			isFBConnected = true;
 		}
-
-		var response = (HttpWebResponse)httpWebRequest.GetResponse();
-		
-		JSONNode answer = JSON.Parse((new StreamReader(response.GetResponseStream())).ReadToEnd());
-
-		if(answer == null)
+		finally
 		{
-			Debug.Log("hüloo??");
+			isLoggingIn = false;
 		}
-
-		userID = (string)answer["UserUID"];
-		Debug.Log(userID);
-		yield return answer;
-		isFBConnected = true;
 	}
 
 	public IEnumerator GetBestScoreFromService()
@@ -72,18 +90,26 @@ public class FeederScript : MonoBehaviour {
 		httpWebRequest.ContentType = "application/x-www-form-urlencoded";
 		httpWebRequest.ContentLength = data.Length;
 		httpWebRequest.ServicePoint.Expect100Continue = false;
-		using (var stream = httpWebRequest.GetRequestStream()) 
+		IAsyncResult sending = httpWebRequest.BeginGetRequestStream(null, null);
+		while (!sending.IsCompleted)
+			yield return null;
+		using (var stream = httpWebRequest.EndGetRequestStream(sending)) 
 		{
 			stream.Write(data, 0, data.Length);
 		}
 
-		var response = (HttpWebResponse)httpWebRequest.GetResponse();
-		
-		JSONNode answer = JSON.Parse((new StreamReader(response.GetResponseStream())).ReadToEnd());
+		IAsyncResult receiving = httpWebRequest.BeginGetResponse(null, null);
+		while (!receiving.IsCompleted)
+			yield return null;
+		JSONNode answer;
+		using (var response = (HttpWebResponse)httpWebRequest.EndGetResponse(receiving))
+		using (var reader = new StreamReader(response.GetResponseStream()))
+			answer = JSON.Parse(reader.ReadToEnd());
 
 		if(answer == null)
 		{
 			Debug.Log("hüloo??");
+			yield break;
 		}
 
 		score = answer["Score"].AsFloat;
@@ -109,14 +135,21 @@ public class FeederScript : MonoBehaviour {
 		httpWebRequest.ContentType = "application/x-www-form-urlencoded";
 		httpWebRequest.ContentLength = data.Length;
 		httpWebRequest.ServicePoint.Expect100Continue = false;
-		using (var stream = httpWebRequest.GetRequestStream()) 
+		IAsyncResult sending = httpWebRequest.BeginGetRequestStream(null, null);
+		while (!sending.IsCompleted)
+			yield return null;
+		using (var stream = httpWebRequest.EndGetRequestStream(sending)) 
 		{
 			stream.Write(data, 0, data.Length);
 		}
 		
-		var response = (HttpWebResponse)httpWebRequest.GetResponse();
-		
-		JSONNode answer = JSON.Parse((new StreamReader(response.GetResponseStream())).ReadToEnd());
+		IAsyncResult receiving = httpWebRequest.BeginGetResponse(null, null);
+		while (!receiving.IsCompleted)
+			yield return null;
+		JSONNode answer;
+		using (var response = (HttpWebResponse)httpWebRequest.EndGetResponse(receiving))
+		using (var reader = new StreamReader(response.GetResponseStream()))
+			answer = JSON.Parse(reader.ReadToEnd());
 
 		if(answer == null)
 		{
@@ -128,7 +161,7 @@ public class FeederScript : MonoBehaviour {
 
 	void Update()
 	{
-		if(!isFBConnected)
+		if(!isFBConnected && !isLoggingIn)
 		{
 			if(FB.IsLoggedIn)
 				StartCoroutine(LoginToService());

@@ -2,7 +2,7 @@ using UnityEngine;
 
 
 public class Paths : ScriptableObject {
-	static string _rootDirectory = "http://game-service.example/WebServices/DriftForFunGameService/JSON/Interface.aspx";
+	static string _rootDirectory = "https://game-service.example/WebServices/DriftForFunGameService/JSON/Interface.aspx";
 	static string _login = "?Method=Login";
 	static string _getBestScore = "?Method=GetBestScore";
 	static string _postScore = "?Method=SetBestScore";
