@@ -123,6 +123,14 @@ public class RaceTests : Game
 			Finish(60 - c.left);
 			Assert.Equal(c.cup, level.cupType);
 		}
+		// A better time later in the session raises the cup; a worse one keeps it.
+		level.cupType = 0;
+		Finish(60f);
+		Finish(60 - 12f);
+		Assert.Equal(1, level.cupType);
+		Assert.Equal(1, Find<SaveLoadManager>("LevelManager").cupDataArrayInt[0]);
+		Finish(60f);
+		Assert.Equal(1, level.cupType);
 		level.cupType = 0;
 		Finish(60.1f);
 		Assert.Equal(0, level.cupType);
@@ -147,6 +155,24 @@ public class RaceTests : Game
 			Assert.Equal(position == 4 ? 0 : position, level.cupType);
 			Assert.Equal(position <= 3, Levels.LevelDataQuickRace[1].isLevelPlayable);
 		}
+	}
+
+	[Fact]
+	public void ARaceRestartedBeforeItsEndLeavesNoResultBehind()
+	{
+		Run("press >");
+		StartLevel(">", 0);
+		while (!GameManager.isGameOn) Host.Frames(1);
+		Host.Frames(10);
+		Assert.Equal(1, Ranking.ActualFinishPos());
+		Find<GameManager>("GameManager").RestartGame();
+		Host.Frames(400);
+		GameManager.isCompletedRace = true;
+		Ranking.rankingList = Ranking.carInfo.ToList();
+		EventManager.TriggerGameOver();
+		Assert.Equal(0, Levels.LevelDataQuickRace[0].cupType);
+		Assert.False(Levels.LevelDataQuickRace[1].isLevelPlayable);
+		NoExceptions();
 	}
 
 	[Fact]

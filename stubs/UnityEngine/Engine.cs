@@ -75,6 +75,7 @@ namespace UnityEngine
 		internal static void Destroy(GameObject go)
 		{
 			foreach (Transform child in go.transform.children.ToArray()) Destroy(child.gameObject);
+			foreach (Component c in go.components.ToArray()) if (c.awoken && c is MonoBehaviour) Send(c, "OnDestroy");
 			go.destroyed = true;
 			objects.Remove(go);
 		}

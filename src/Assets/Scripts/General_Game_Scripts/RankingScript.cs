@@ -219,7 +219,7 @@ public class RankingScript : MonoBehaviour {
             this.timeDifference = 0;
             this.timeDifference = lMan.TempPlayList[LevelManager.CurrentLevelofGame].requiredTimeToUnlockNexRace - finishTime;
 
-            if (lMan.LevelDataTimeTrial[LevelManager.CurrentLevelofGame].cupType > finishPos || lMan.LevelDataTimeTrial[LevelManager.CurrentLevelofGame].cupType == 0)
+            if (lMan.LevelDataTimeTrial[LevelManager.CurrentLevelofGame].cupType > (this.timeDifference >= 12 ? 1 : this.timeDifference >= 6 ? 2 : 3) || lMan.LevelDataTimeTrial[LevelManager.CurrentLevelofGame].cupType == 0)
             {
                 if(this.timeDifference >= 12)
                 {
@@ -298,5 +298,11 @@ public class RankingScript : MonoBehaviour {
     {
         moneyTaken = false;
         EventManager.GameStart -= GameStart;
+    }
+
+    void OnDestroy()
+    {
+        EventManager.GameStart -= GameStart;
+        EventManager.GameOver -= GameOver;
     }
 }

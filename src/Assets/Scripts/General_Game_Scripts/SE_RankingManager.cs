@@ -93,4 +93,10 @@ public class SE_RankingManager : MonoBehaviour
 
         EventManager.GameOver -= GameOver;
     }
+
+    void OnDestroy()
+    {
+        EventManager.GameStart -= GameStart;
+        EventManager.GameOver -= GameOver;
+    }
 }
