@@ -34,6 +34,13 @@ public class TrackTests : Game
 		StartLevel(">", 0);
 		Assert.Equal(3, GameObject.FindGameObjectsWithTag("Enemy").Length);
 		Assert.All(GameObject.FindGameObjectsWithTag("Enemy"), e => Assert.False(e.GetComponent<AICarController>().enabled));
+		// An AI car sliding fully sideways is held back by the base inertia only.
+		Rigidbody body = GameObject.Find("AICar1").rigidbody;
+		Vector3 side = body.transform.rotation * Vector3.right;
+		body.velocity = side * 10;
+		Host.Frames(1);
+		float inertia = (10 - Vector3.Dot(body.velocity, side) / (1 - body.drag * Time.fixedDeltaTime)) * body.mass / (10 * Time.fixedDeltaTime);
+		Assert.InRange(inertia, 1.3f, 1.4f);
 		Host.Frames(400);
 		Assert.All(GameObject.FindGameObjectsWithTag("Enemy"), e => Assert.True(e.GetComponent<AICarController>().enabled));
 		Host.Frames(100);
@@ -67,6 +74,15 @@ public class TrackTests : Game
 		Run("release");
 		Host.Frames(1);
 		Assert.False(GameManager.turnLeft);
+
+		// On a phone, a finger on the right arrow turns the car while another touches elsewhere.
+		Application.platform = RuntimePlatform.Android;
+		Input.touches = new[] { new Touch { position = new Vector2(1230, 230), phase = TouchPhase.Stationary }, new Touch { position = new Vector2(640, 600), phase = TouchPhase.Began, fingerId = 1 } };
+		Host.Frames(1);
+		Assert.True(GameManager.turnRight);
+		Input.touches = new[] { new Touch { position = new Vector2(1230, 230), phase = TouchPhase.Ended } };
+		Host.Frames(1);
+		Assert.False(GameManager.turnRight);
 		NoExceptions();
 	}
 

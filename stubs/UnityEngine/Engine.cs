@@ -311,7 +311,8 @@ namespace UnityEngine
 	{
 		public static int loadedLevel;
 		public static string loadedLevelName = "";
-		public static RuntimePlatform platform { get { return RuntimePlatform.LinuxPlayer; } }
+		/// <summary>The host may run the game as on a phone.</summary>
+		public static RuntimePlatform platform = RuntimePlatform.LinuxPlayer;
 		public static void LoadLevel(int index) { Engine.pendingLoad = index; }
 		public static AsyncOperation LoadLevelAsync(int index)
 		{
@@ -346,10 +347,12 @@ namespace UnityEngine
 		static readonly bool[] buttons = new bool[3];
 		/// <summary>The host sets the pointer; y counts from the bottom of the screen, as in Unity.</summary>
 		public static Vector3 mousePosition;
-		public static int touchCount { get { return 0; } }
-		public static Touch GetTouch(int index) { throw new ArgumentOutOfRangeException("index"); }
+		/// <summary>The host sets the touches on the screen.</summary>
+		public static Touch[] touches = new Touch[0];
+		public static int touchCount { get { return touches.Length; } }
+		public static Touch GetTouch(int index) { return touches[index]; }
 		public static bool GetMouseButton(int button) { return buttons[button]; }
 		public static void SetMouseButton(int button, bool down) { buttons[button] = down; }
-		internal static void Reset() { Array.Clear(buttons, 0, buttons.Length); mousePosition = Vector3.zero; }
+		internal static void Reset() { Array.Clear(buttons, 0, buttons.Length); mousePosition = Vector3.zero; touches = new Touch[0]; Application.platform = RuntimePlatform.LinuxPlayer; }
 	}
 }

@@ -488,7 +488,7 @@ public class CarMain : MonoBehaviour
 		if (AICar && changeSlide)
 		{
 			//inertiaFactor
-			float inertiaFactor = 1.35f + 5 * (Mathf.Pow(Mathf.Cos(CarSpinAngle), 2.0f));
+			float inertiaFactor = 1.35f + 5 * (Mathf.Pow(Mathf.Cos(CarSpinAngle * Mathf.Deg2Rad), 2.0f));
 			//-sidewayVelo* inertiaFactor
 			float sidewayVelo = transform.InverseTransformDirection(rBody.velocity).x;
 			rBody.AddRelativeForce(Vector3.right * -sidewayVelo * inertiaFactor);

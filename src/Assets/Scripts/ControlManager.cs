@@ -91,6 +91,11 @@ public class ControlManager : MonoBehaviour
 		EventManager.LapReset -= LapReset;
 	}
 	
+	void OnDestroy()
+	{
+		EventManager.LapReset -= LapReset;
+	}
+	
 	public void ActivateControls ()
 	{
 		lArrow.transform.localScale = Scaler (lArrow.transform.localScale);
@@ -206,7 +211,9 @@ public class ControlManager : MonoBehaviour
 						
 		   					int count = Input.touchCount; //recover count of current active touches
 							
-							
+							// an arrow turns while any touch holds it
+							GameManager.turnRight = false;
+							GameManager.turnLeft = false;
 		   					for (int i = 0; i < count; i++) 
 							{
 								
@@ -237,10 +244,6 @@ public class ControlManager : MonoBehaviour
 								{
 									GameManager.turnRight = false;
 								}
-								if (!rArrow.HitTest (touch.position)) 
-								{
-									GameManager.turnRight = false;
-								}
 								
 								//LEFT ARROW
 								if (lArrow.HitTest (touch.position)) 
@@ -251,10 +254,6 @@ public class ControlManager : MonoBehaviour
 								{
 									GameManager.turnLeft = false;
 								}
-								if (!lArrow.HitTest (touch.position)) 
-								{
-									GameManager.turnLeft = false;
-								}//if LEFT ARROW
 								
 		   					}//for
 					} 
