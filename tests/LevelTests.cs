@@ -37,6 +37,18 @@ public class LevelTests : Game
 	}
 
 	[Fact]
+	public void APlayListOfTwoLevelsShowsBoth()
+	{
+		OpenLevelSelection(">");
+		Levels.TempPlayList = Levels.LevelDataTimeTrial.GetRange(0, 2);
+		Host.Frames(1);
+		string page = Screen();
+		Assert.Contains("LEVEL 1", page);
+		Assert.Contains("LEVEL 2", page);
+		Assert.Equal(2, GUI.LastPass.FindAll(c => c.kind == "button" && c.text == "").Count);
+	}
+
+	[Fact]
 	public void ALockedLevelDoesNothingAndAPlayableOneLoadsItsTrackWithItsData()
 	{
 		OpenLevelSelection(">");

@@ -170,6 +170,7 @@ public class LevelSelectionMenu : MonoBehaviour {
 	}
 
 	public IEnumerator MoveDrawArea(float time) {
+		isLevelChosen = true;
 		float i = 0;
 		float rate = 1/time;
 		while (i < 1) {
@@ -275,7 +276,7 @@ public class LevelSelectionMenu : MonoBehaviour {
 				{
 					
 					if(lMan.TempPlayList[i].isPostableTrack){
-						if(GUILayout.Button(string.Empty, guiSkin.customStyles[18], GUILayout.Width(scrWidth / buttonScale.x), GUILayout.Height(scrWidth / buttonScale.y))){
+						if(GUILayout.Button(string.Empty, guiSkin.customStyles[18], GUILayout.Width(scrWidth / buttonScale.x), GUILayout.Height(scrWidth / buttonScale.y)) && !isLevelChosen){
 							LevelManager.CurrentLevelofGame = i;
 							if (lMan.TempPlayList [i].track < 10) {
 								StartCoroutine (MoveDrawArea (1));
@@ -283,7 +284,7 @@ public class LevelSelectionMenu : MonoBehaviour {
 						}
 			
 					} else {
-						if (GUILayout.Button(string.Empty, GUILayout.Width(scrWidth / buttonScale.x), GUILayout.Height(scrWidth / buttonScale.y))) {
+						if (GUILayout.Button(string.Empty, GUILayout.Width(scrWidth / buttonScale.x), GUILayout.Height(scrWidth / buttonScale.y)) && !isLevelChosen) {
 							LevelManager.CurrentLevelofGame = i;
 							if (lMan.TempPlayList [i].track < 10) {
 								StartCoroutine (MoveDrawArea (1));
@@ -292,7 +293,7 @@ public class LevelSelectionMenu : MonoBehaviour {
 					}
 					GUILayout.FlexibleSpace();
 				}
-				if(lMan.TempPlayList.Count < 3){
+				if(i + 1 >= lMan.TempPlayList.Count){
 				break;
 				}
 			}
@@ -323,7 +324,7 @@ public class LevelSelectionMenu : MonoBehaviour {
 				Nodes(i + 1, true);				
 			}
 
-			if(lMan.TempPlayList.Count < 3){
+			if(i + 1 >= lMan.TempPlayList.Count){
 				break;
 			}
 		}
@@ -359,4 +360,5 @@ public class LevelSelectionMenu : MonoBehaviour {
 	public Texture2D emptyProgressBar;
 	public Texture2D fullProgressBar;
 	private bool isBarOut;
+	private bool isLevelChosen;
 }
