@@ -3,7 +3,12 @@ using UnityEngine;
 public class BoostControl : MonoBehaviour {
 
 	public int nosCount;
-	private Rect rectNosBut = new Rect(Screen.width - Screen.width / 8f, Screen.height / 2f, Screen.width / 10f, Screen.width / 14f);
+	private Rect rectNosBut;
+
+	void Awake ()
+	{
+		rectNosBut = new Rect(Screen.width - Screen.width / 8f, Screen.height / 2f, Screen.width / 10f, Screen.width / 14f);
+	}
 
 	void OnGUI ()
 	{

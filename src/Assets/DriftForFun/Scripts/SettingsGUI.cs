@@ -141,7 +141,7 @@ public class SettingsGUI : MonoBehaviour
 	}
     void Update()
     {
-		backButPos.y = Mathf.Lerp(backButPos.y,scrHeight/backButLast,Time.fixedDeltaTime*5);
+		backButPos.y = Mathf.Lerp(backButPos.y,scrHeight/backButLast,Time.deltaTime*5);
     }
 
 	void Settings()

@@ -17,7 +17,7 @@ void Start ()
 
 void UVSlider () {
 		
-        uvOffset += ( uvAnimationRate * Time.deltaTime );
+        uvOffset += ( uvAnimationRate * 0.3f );
         if (renderer.enabled){
 			renderer.materials[ materialIndex ].SetTextureOffset( textureName, uvOffset );
 		}
