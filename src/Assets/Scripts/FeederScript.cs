@@ -29,7 +29,6 @@ public class FeederScript : MonoBehaviour {
 
 		HttpWebRequest httpWebRequest = (HttpWebRequest)WebRequest.Create(Paths.Login);
 
-		var encoding = new UTF8Encoding();
 		var postData = query.ToString();
 		var data = Encoding.UTF8.GetBytes(postData);
 
@@ -62,7 +61,7 @@ public class FeederScript : MonoBehaviour {
 				yield break;
 			}
 
-			userID = (string)answer["UserUID"];
+			userID = answer["UserUID"];
 			Debug.Log(userID);
 			yield return answer;
 			isFBConnected = true;
@@ -82,7 +81,6 @@ public class FeederScript : MonoBehaviour {
 
 		HttpWebRequest httpWebRequest = (HttpWebRequest)WebRequest.Create(Paths.GetBestScore);
 		
-		var encoding = new UTF8Encoding();
 		var postData = query.ToString();
 		var data = Encoding.UTF8.GetBytes(postData);
 		
@@ -127,7 +125,6 @@ public class FeederScript : MonoBehaviour {
 
 		HttpWebRequest httpWebRequest = (HttpWebRequest)WebRequest.Create(Paths.PostScore);
 		
-		var encoding = new UTF8Encoding();
 		var postData = query.ToString();
 		var data = Encoding.UTF8.GetBytes(postData);
 		

@@ -106,7 +106,7 @@ public class LevelSelectionMenu : MonoBehaviour {
 		guiSkin.customStyles [10].fontSize = (int)scrWidth / 40;
 		guiSkin.customStyles [11].fontSize = (int)scrWidth / 17;
 
-		rectBackground = new Rect (0, 0, (float)Screen.width, (float)Screen.height);
+		rectBackground = new Rect (0, 0, Screen.width, Screen.height);
 
 		rectGarageBut = new Rect (0, 0, scrWidth / ButtonScale.x, (scrHeight) / ButtonScale.y);
 		rectBackBut = new Rect (0, 0, scrWidth / ButtonScale.x, (scrHeight) / ButtonScale.y);
@@ -156,7 +156,6 @@ public class LevelSelectionMenu : MonoBehaviour {
 	
 	public IEnumerator MoveButtons(float time) {
 		float i = 0;
-		float rate = 1/time;
 		while (i < 1) {
 			
 			i += Time.deltaTime/2;

@@ -14,31 +14,31 @@ public class RacerPos : MonoBehaviour {
 	void Start () {
 		_autoCam = GameObject.Find("Main Camera").GetComponent<AutoCameraPerspective>();
 		if(_autoCam.screenX / _autoCam.screenY >= 1.23f && _autoCam.screenX / _autoCam.screenY < 1.3f){
-			this.transform.position = new Vector3(_54.x, _54.y, _54.z);
+			this.transform.position = _54;
 		}
 		else if(_autoCam.screenX / _autoCam.screenY >= 1.3f && _autoCam.screenX / _autoCam.screenY < 1.49f){
-			this.transform.position = new Vector3(_43.x, _43.y, _43.z);
+			this.transform.position = _43;
 			this.transform.localScale = new Vector3(0.6f, 0.6f, 0.6f);
 		}
 		else if(_autoCam.screenX / _autoCam.screenY >= 1.49f && _autoCam.screenX / _autoCam.screenY < 1.58f){
-			this.transform.position = new Vector3(_32.x, _32.y, _32.z);
+			this.transform.position = _32;
 		}
 		else if(_autoCam.screenX / _autoCam.screenY >= 1.58f && _autoCam.screenX / _autoCam.screenY < 1.75f){
-			this.transform.position = new Vector3(_1610.x, _1610.y, _1610.z);
+			this.transform.position = _1610;
 			this.transform.localScale = new Vector3(0.5f, 0.5f, 0.5f);
 		}
 		else if(_autoCam.screenX / _autoCam.screenY >= 1.75f)
 		{
-			this.transform.position = new Vector3(_169.x, _169.y, _169.z);
+			this.transform.position = _169;
 			this.transform.localScale = new Vector3(0.5f, 0.5f, 0.5f);
 		}
 
 		if(_autoCam.screenX / _autoCam.screenY >= 1.7f && _autoCam.screenX / _autoCam.screenY < 1.71f){
-			this.transform.position = new Vector3(racerPos.x, racerPos.y, racerPos.z);
+			this.transform.position = racerPos;
 			this.transform.localScale = new Vector3(0.6f, 0.6f, 0.6f);
 		}
 		if(_autoCam.screenX / _autoCam.screenY >= 1.65f && _autoCam.screenX / _autoCam.screenY < 1.68f){
-			this.transform.position = new Vector3(racerPos1.x, racerPos1.y, racerPos1.z);
+			this.transform.position = racerPos1;
 			this.transform.localScale = new Vector3(0.6f, 0.6f, 0.6f);
 		}
 	}

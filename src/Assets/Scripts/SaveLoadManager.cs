@@ -110,7 +110,7 @@ public class SaveLoadManager : MonoBehaviour {
 		
 		if(cupDataArrayInt[LevelManager.CurrentLevelofGame] > lMan.LevelDataQuickRace[LevelManager.CurrentLevelofGame].cupType 
 			|| cupDataArrayInt[LevelManager.CurrentLevelofGame] == 0) {
-			cupDataArrayInt[LevelManager.CurrentLevelofGame] = (int)lMan.LevelDataQuickRace[LevelManager.CurrentLevelofGame].cupType;
+			cupDataArrayInt[LevelManager.CurrentLevelofGame] = lMan.LevelDataQuickRace[LevelManager.CurrentLevelofGame].cupType;
 		}
 		
 		for(int i = 0; i < cupDataArray.Length; i++) {
@@ -132,7 +132,7 @@ public class SaveLoadManager : MonoBehaviour {
 		
 		if(cupDataArrayInt[LevelManager.CurrentLevelofGame] > lMan.LevelDataTimeTrial[LevelManager.CurrentLevelofGame].cupType 
 			|| cupDataArrayInt[LevelManager.CurrentLevelofGame] == 0) {
-			cupDataArrayInt[LevelManager.CurrentLevelofGame] = (int)lMan.LevelDataTimeTrial[LevelManager.CurrentLevelofGame].cupType;
+			cupDataArrayInt[LevelManager.CurrentLevelofGame] = lMan.LevelDataTimeTrial[LevelManager.CurrentLevelofGame].cupType;
 		}
 		
 		for(int i = 0; i < cupDataArray.Length; i++) {

@@ -68,9 +68,7 @@ public class TrackVariationsManager : MonoBehaviour {
 	
 	void SetNightObjects()
 	{
-		bool test;
-		test = LevelData.RaceTime == TimeOfDay.night ? true : false;
-		nObjects.SetActive(test);
+		nObjects.SetActive(LevelData.RaceTime == TimeOfDay.night);
 	}
 	
 	void ChangeWeatherDropRate()

@@ -146,7 +146,7 @@ public class RankingScript : MonoBehaviour {
         else
             fastestLap = fastestLap < previousLap ? fastestLap : previousLap;
 
-        PlayerData.FastestLap = System.Convert.ToDouble(fastestLap);
+        PlayerData.FastestLap = fastestLap;
     }
 
 	public void UpdateRacerPos(float dist, GameObject temp)
@@ -216,7 +216,6 @@ public class RankingScript : MonoBehaviour {
                 lMan.LevelDataTimeTrial[LevelManager.CurrentLevelofGame + 1].isLevelPlayable = true;
             }
             
-            this.timeDifference = 0;
             this.timeDifference = lMan.TempPlayList[LevelManager.CurrentLevelofGame].requiredTimeToUnlockNexRace - finishTime;
 
             if (lMan.LevelDataTimeTrial[LevelManager.CurrentLevelofGame].cupType > (this.timeDifference >= 12 ? 1 : this.timeDifference >= 6 ? 2 : 3) || lMan.LevelDataTimeTrial[LevelManager.CurrentLevelofGame].cupType == 0)
