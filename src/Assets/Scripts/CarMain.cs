@@ -423,7 +423,7 @@ public class CarMain : MonoBehaviour
 		if (AICar == false)
 		{
 			rBody.AddForce(transform.forward * acceleration * throttle, ForceMode.Acceleration);
-			if((int) SelectionDataHolder.controller == 0)
+			if(SelectionDataHolder.controller == SelectionDataHolder.ControlType.steeringArrow)
 			{
 				if(GameManager.turnRight == true)
 				{

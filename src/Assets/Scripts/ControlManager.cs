@@ -124,7 +124,7 @@ public class ControlManager : MonoBehaviour
 		{
 			if(Input.GetMouseButton(0))
 			{
-				if ((int)SelectionDataHolder.controller == 0)
+				if (SelectionDataHolder.controller == SelectionDataHolder.ControlType.steeringArrow)
 				{
 					// LEFT
 					if (lArrow.HitTest(Input.mousePosition))
@@ -163,7 +163,7 @@ public class ControlManager : MonoBehaviour
 		} 
 		else 
 		{			
-			if ((int)SelectionDataHolder.controller == 0)
+			if (SelectionDataHolder.controller == SelectionDataHolder.ControlType.steeringArrow)
 			{
 				lArrow.guiTexture.enabled = true;
 				rArrow.guiTexture.enabled = true;

@@ -629,8 +629,8 @@ public class InGameGUI : MonoBehaviour
 
         GUI.Label(rectCongrats, "CONGRATULATIONS !", endGameSkin.customStyles[10]);
         GUI.Label(rectUnlock, "YOU'VE JUST UNLOCKED", endGameSkin.customStyles[11]);
-        GUI.Label(rectModelText, ((int)lMan.TempPlayList[LevelManager.CurrentLevelofGame + 1].selectedCar == 0 ? "FALCON" : "SIESTA") + "\nMK-" + Extentions.NumberToRomen(lMan.TempPlayList[LevelManager.CurrentLevelofGame + 1].modNo), endGameSkin.customStyles[12]);
-        GUI.DrawTexture(rectModsImg, modsImg[lMan.TempPlayList[LevelManager.CurrentLevelofGame + 1].modNo - ((int)lMan.TempPlayList[LevelManager.CurrentLevelofGame + 1].selectedCar == 0 ? 1 : 0) + ((int)lMan.TempPlayList[LevelManager.CurrentLevelofGame + 1].selectedCar == 0 ? 0 : 3)]);
+        GUI.Label(rectModelText, (lMan.TempPlayList[LevelManager.CurrentLevelofGame + 1].selectedCar == SelectionDataHolder.Car.sahin ? "FALCON" : "SIESTA") + "\nMK-" + Extentions.NumberToRomen(lMan.TempPlayList[LevelManager.CurrentLevelofGame + 1].modNo), endGameSkin.customStyles[12]);
+        GUI.DrawTexture(rectModsImg, modsImg[lMan.TempPlayList[LevelManager.CurrentLevelofGame + 1].modNo - (lMan.TempPlayList[LevelManager.CurrentLevelofGame + 1].selectedCar == SelectionDataHolder.Car.sahin ? 1 : 0) + (lMan.TempPlayList[LevelManager.CurrentLevelofGame + 1].selectedCar == SelectionDataHolder.Car.sahin ? 0 : 3)]);
     }
 
 	private void MenuButtons()
