@@ -388,8 +388,8 @@ public class CarMain : MonoBehaviour
 	}
 	
 	void RPMLimitter(){
-		int Cupping = Random.Range(0,4);
-		if(Cupping == 2)
+		int backfireRoll = Random.Range(0,4);
+		if(backfireRoll == 2)
 		{
 			exhaust [LevelData.CarMode].SetActive (true);
 			if(SelectionDataHolder.IsSoundOn){

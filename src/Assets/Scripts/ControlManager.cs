@@ -24,7 +24,7 @@ public class ControlManager : MonoBehaviour
 	private float screenHeight;
 	private float screenWidth;
 	
-	private float temp2;
+	private float scaledY;
 	public float wheelRotValue;
 	
 	//STEERING WHEEL THINGS
@@ -71,14 +71,14 @@ public class ControlManager : MonoBehaviour
 	{
 		Vector3 temp = scaleCandidate;
 		temp.y = temp.y / (desiredRatio / actualRatio);
-		temp2 = temp.y;
+		scaledY = temp.y;
 		
 		return temp;
 	}
 	
 	private int TestPixelRead (Vector3 temp)
 	{
-		return (int)(temp.y * screenHeight / 2 + temp2 * screenHeight);
+		return (int)(temp.y * screenHeight / 2 + scaledY * screenHeight);
 	}
 	
 	private int ScaleToPixel (Vector3 scale2)

@@ -28,7 +28,7 @@ public class GameManager : MonoBehaviour
 	
 	//STEERING WHEEL RELATED
 	private float steer;
-	private int temp;
+	private int turnHeldSteps;
 	//STEERING WHEEL RELATED END
 	
 	
@@ -77,8 +77,8 @@ public class GameManager : MonoBehaviour
 		{
 			if (steer > -1)
 			{
-				steer -= 0.02f * temp;
-				temp++;
+				steer -= 0.02f * turnHeldSteps;
+				turnHeldSteps++;
 			}
 			
 			if (steer < -1)
@@ -91,8 +91,8 @@ public class GameManager : MonoBehaviour
 		{
 			if (steer < 1)
 			{
-				steer += 0.02f * temp;
-				temp++;
+				steer += 0.02f * turnHeldSteps;
+				turnHeldSteps++;
 			}
 			
 			if (steer > 1)
@@ -104,7 +104,7 @@ public class GameManager : MonoBehaviour
 		else
 		{
 			steer = Mathf.Lerp (steer, 0, Time.fixedDeltaTime * 10);
-			temp = 0;
+			turnHeldSteps = 0;
 		}
 
 		TnSControl.SteerControl(steer);

@@ -93,9 +93,9 @@ public class RankingScript : MonoBehaviour {
         }
     }
 
-    public void UpdateRacer(int checkP, GameObject temp, bool isLap)
+    public void UpdateRacer(int checkP, GameObject car, bool isLap)
     {
-        int index = carInfo.FindIndex(x => x.car == temp);
+        int index = carInfo.FindIndex(x => x.car == car);
 
         if (carInfo[index].curCheck != checkP)
             carInfo[index].curCheck = checkP;
@@ -106,7 +106,7 @@ public class RankingScript : MonoBehaviour {
             {
                 carInfo[index].lap++;
                 
-                if (temp.tag == "Player")
+                if (car.tag == "Player")
                 {
                     SaveLapTime();
                 }
@@ -149,9 +149,9 @@ public class RankingScript : MonoBehaviour {
         PlayerData.FastestLap = fastestLap;
     }
 
-	public void UpdateRacerPos(float dist, GameObject temp)
+	public void UpdateRacerPos(float dist, GameObject car)
     {
-        int index = carInfo.FindIndex(x => x.car == temp);
+        int index = carInfo.FindIndex(x => x.car == car);
         carInfo[index].distanceToCheck = dist;
 
         Rank();

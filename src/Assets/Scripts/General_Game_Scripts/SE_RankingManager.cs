@@ -58,7 +58,7 @@ public class SE_RankingManager : MonoBehaviour
     {
     }
 
-    public void UpdateRacer(int checkP, GameObject temp, bool isLap)
+    public void UpdateRacer(int checkP, GameObject car, bool isLap)
     {
 
         if (rData.curCheck != checkP)
