@@ -161,7 +161,7 @@ public class RankingScript : MonoBehaviour {
     {
         if (GameManager.isGameOn)
         {
-            //Ayný indexe gelmiþ bazý arabalarýn, check sayýsýna bakarak, distiance u küçük olaný bulmak laizm.
+            //Aynı indexe gelmiş bazı arabaların, check sayısına bakarak, distiance u küçük olanı bulmak laizm.
             rankingList = carInfo.OrderBy(r => r.distanceToCheck).OrderBy(r => r.curCheck).OrderBy(r => r.lap).ToList();
         }
     }
